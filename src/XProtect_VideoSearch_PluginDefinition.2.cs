@@ -1,14 +1,12 @@
 /*
- * Registers the add-on with the client platform. It gives a fixed identifier, a display name, a
- * vendor, a version read from the assembly, and a minimum platform version of 21.1. The static
+ * Registers the add-on with the client platform. It gives a minimum platform version of 21.1; the
+ * identifier, name, vendor, version and icon are in XProtect_VideoSearch_PluginDefinition.cs. The static
  * constructor sets up logging once, before any instance is built. Each instance then creates the
  * one user control and exposes it to the platform through PluginChildNodes. No roles are declared,
  * so RoleActions always returns an empty list.
  */
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Reflection;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Util;
@@ -19,7 +17,7 @@ namespace XProtect_VideoSearch_Plugin
     /// Definition class of the XProtect_VideoSearch_Plugin.
     /// This class is in charge of describing to the system which objects are part of the plugin, their name, ID and so on.    
     /// </summary>
-    public class XProtect_VideoSearch_PluginDefinition : PluginDefinition
+    public partial class XProtect_VideoSearch_PluginDefinition : PluginDefinition
     {
         /// <summary>
         /// Backing list that PluginChildNodes hands to the platform. It is where the node wrapping
@@ -30,14 +28,14 @@ namespace XProtect_VideoSearch_Plugin
         /// Built once per definition instance in the constructor. It is wrapped in an ItemNode only
         /// when the platform reads PluginChildNodes.
         /// </summary>
-        internal XProtect_VideoSearch_PluginUserControl XProtect_VideoSearch_PluginUserControl;
+        internal HelpPage XProtect_VideoSearch_PluginUserControl;
 
 
         public XProtect_VideoSearch_PluginDefinition()
         {            
             // The control exists before the platform first reads PluginChildNodes, so that getter
             // never wraps a null control.
-            XProtect_VideoSearch_PluginUserControl = new XProtect_VideoSearch_PluginUserControl();
+            XProtect_VideoSearch_PluginUserControl = new HelpPage();
         }
 
         /// <summary>
@@ -46,35 +44,6 @@ namespace XProtect_VideoSearch_Plugin
         static XProtect_VideoSearch_PluginDefinition()
         {
             LoggerUtility.InitializeLog();
-        }
-
-        public override Guid Id
-        {
-            // A new Guid is built on every read, but always from the same literal, so the value
-            // the platform sees never changes.
-            get { return new Guid("{737C0908-9B91-4EA8-A114-9D56DFC194F4}"); }
-        }
-
-        public override string Name
-        {
-            get { return "Corvo Identify Video Search Plugin"; }
-        }
-
-        public override Image Icon
-        {
-            get { return null; }
-        }
-
-        public override string Manufacturer
-        {
-            get { return "Belrovel"; }
-        }
-
-        public override string VersionString
-        {
-            // Taken from the version attribute of the assembly that holds this class, so it
-            // changes only when the assembly is built with a new version number.
-            get { return Assembly.GetAssembly(typeof(XProtect_VideoSearch_PluginDefinition)).GetName().Version.ToString(); }
         }
 
         /// <summary>

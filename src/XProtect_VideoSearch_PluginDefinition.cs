@@ -14,7 +14,7 @@ namespace XProtect_VideoSearch_Plugin
     /// <summary>
     /// Administrator client PluginDefinition 
     /// </summary>
-    public class XProtect_VideoSearch_PluginDefinition : PluginDefinition
+    public partial class XProtect_VideoSearch_PluginDefinition : PluginDefinition
     {
         internal static Guid XProtect_VideoSearch_PluginPluginId = new Guid("7618c67b-437b-4f0e-93d3-053718cf62a2");
         internal static Guid XProtect_VideoSearch_PluginKind = new Guid("127c92fe-e3b9-46f0-830e-c795025d1a11");

@@ -148,14 +148,19 @@ namespace VideoOS.Platform
         public void SaveItemConfiguration(Guid pluginId, Item item)
         {
             DeleteItemConfiguration(pluginId, item);
-            _itemConfigurations[pluginId].Add(item);
+            SavedItems(pluginId).Add(item);
         }
 
         public void DeleteItemConfiguration(Guid pluginId, Item item)
         {
+            SavedItems(pluginId).RemoveAll(saved => saved.FQID.ObjectId == item.FQID.ObjectId);
+        }
+
+        private List<Item> SavedItems(Guid pluginId)
+        {
             if (!_itemConfigurations.ContainsKey(pluginId))
                 _itemConfigurations[pluginId] = new List<Item>();
-            _itemConfigurations[pluginId].RemoveAll(saved => saved.FQID.ObjectId == item.FQID.ObjectId);
+            return _itemConfigurations[pluginId];
         }
     }
 }

@@ -285,6 +285,7 @@ namespace XProtect_VideoSearch_Plugin.Client
             catch (Exception ex)
             {
                 ShowError(ex.Message);
+                return;
             }
 
             // Cancel and Create share one grid cell. Cancel is shown while the export runs, and
@@ -319,8 +320,8 @@ namespace XProtect_VideoSearch_Plugin.Client
         private string GenerateExportFileName(string cameraName, DateTime startTime, DateTime endTime)
         {
             // The camera name and both times are joined and all spaces removed. The times are
-            // written in the current culture's default format.
-            return("corvo_" + cameraName + startTime.ToString() + "_" + endTime.ToString()).Replace(" ", "");
+            // written as digits, like the export folder's name, so the name holds no slash or colon.
+            return("corvo_" + cameraName + startTime.ToString("ddMMyyyyHHmmss") + "_" + endTime.ToString("ddMMyyyyHHmmss")).Replace(" ", "");
         }
 
         private void UpdateProgressThread()
@@ -408,9 +409,10 @@ namespace XProtect_VideoSearch_Plugin.Client
             {
                 textBlock_error.Text = error;
 
-                // Any error ends the current run, so Cancel is hidden and Create is shown again.
-                // The error and info labels are mutually exclusive.
+                // Any error ends the current run, so Cancel is hidden and Create is shown and
+                // enabled again. The error and info labels are mutually exclusive.
                 button_cancelExport.IsEnabled = false;
+                button_createExport.IsEnabled = true;
                 button_cancelExport.Visibility = System.Windows.Visibility.Hidden;
                 button_createExport.Visibility = System.Windows.Visibility.Visible;
 

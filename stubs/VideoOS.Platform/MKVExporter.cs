@@ -45,8 +45,7 @@ namespace VideoOS.Platform.Data
         {
             try
             {
-                var fileName = string.Join("_", Filename.Split(System.IO.Path.GetInvalidFileNameChars()));
-                using (var writer = new StreamWriter(System.IO.Path.Combine(Path, fileName)))
+                using (var writer = new StreamWriter(System.IO.Path.Combine(Path, Filename)))
                 {
                     writer.WriteLine(CameraList[0].Name + " " + startTime.ToString("o") + " " + endTime.ToString("o"));
                     // Progress stays below 100 until LastError says the export is done.

@@ -64,8 +64,9 @@ namespace XProtect_VideoSearch_Plugin
         {
             get
             {                
-                // Only contain UserControl for the XProtect_VideoSearch_Plugin plugin. 
-                _allPluginUserControls.Add(new ItemNode(XProtect_VideoSearch_PluginUserControl));
+                // Only contain UserControl for the XProtect_VideoSearch_Plugin plugin, added on the first read. 
+                if (_allPluginUserControls.Count == 0)
+                    _allPluginUserControls.Add(new ItemNode(XProtect_VideoSearch_PluginUserControl));
                 // The same list instance is returned on every read.
                 return _allPluginUserControls;
             }

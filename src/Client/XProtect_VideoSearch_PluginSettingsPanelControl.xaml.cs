@@ -40,7 +40,7 @@ namespace XProtect_VideoSearch_Plugin.Client
         {
 
 
-            var dialog = new System.Windows.Forms.FolderBrowserDialog();
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
             if(dialog.ShowDialog()== System.Windows.Forms.DialogResult.OK)
             {
                 exportTemDir = dialog.SelectedPath;

@@ -54,6 +54,10 @@ namespace XProtect_VideoSearch_Plugin.Client
         /// matches this pattern with milliseconds.
         /// </summary>
         static string dateTimePickerFormat = "yyyy/MM/dd HH:mm:ss.fff";
+        /// <summary>
+        /// Times in the export folder's and file's names are written as digits alone.
+        /// </summary>
+        static string exportNameTimeFormat = "ddMMyyyyHHmmss";
         private DateTime exportStartTime;
         private DateTime exportEndTime;
 
@@ -263,7 +267,7 @@ namespace XProtect_VideoSearch_Plugin.Client
             _exporter.Filename = GenerateExportFileName(_selectedCamera.Name, exportStartTime, exportEndTime) + ".mkv";
             // Each export gets its own subfolder named from the current time down to the second.
             // That folder is later given to the server as the search source.
-            _exporter.Path = exportPath + "\\corvo_" + DateTime.Now.ToString("ddMMyyyyHHmmss");
+            _exporter.Path = exportPath + "\\corvo_" + DateTime.Now.ToString(exportNameTimeFormat);
             _exporter.CameraList.Add(_selectedCamera);
 
             // The folder is created before Init and StartExport so the exporter has somewhere to
@@ -321,7 +325,7 @@ namespace XProtect_VideoSearch_Plugin.Client
         {
             // The camera name and both times are joined and all spaces removed. The times are
             // written as digits, like the export folder's name, so the name holds no slash or colon.
-            return("corvo_" + cameraName + startTime.ToString("ddMMyyyyHHmmss") + "_" + endTime.ToString("ddMMyyyyHHmmss")).Replace(" ", "");
+            return("corvo_" + cameraName + startTime.ToString(exportNameTimeFormat) + "_" + endTime.ToString(exportNameTimeFormat)).Replace(" ", "");
         }
 
         private void UpdateProgressThread()

@@ -71,8 +71,6 @@ namespace VideoOS.Platform
 
     public class EnvironmentManager
     {
-        private readonly List<object> _receivers = new List<object>();
-
         public static EnvironmentManager Instance { get; } = new EnvironmentManager();
 
         /// <summary>
@@ -82,14 +80,12 @@ namespace VideoOS.Platform
 
         public object RegisterReceiver(MessageReceiver receiver, MessageIdFilter filter)
         {
-            var registration = new object();
-            _receivers.Add(registration);
-            return registration;
+            // This stand-in sends no messages, so a registration is only a token to hand back.
+            return new object();
         }
 
         public void UnRegisterReceiver(object registration)
         {
-            _receivers.Remove(registration);
         }
     }
 

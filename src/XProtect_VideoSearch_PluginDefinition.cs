@@ -33,7 +33,7 @@ namespace XProtect_VideoSearch_Plugin
 
         private static Image _treeNodeImage = Properties.Resources.corvoLogo;
         private static Image _topTreeNodeImage = Properties.Resources.corvoLogo;
-        private UserControl _treeNodeInofUserControl;
+        private UserControl _treeNodeInfoUserControl;
 
         /// <summary>
         /// The init method.
@@ -159,8 +159,8 @@ namespace XProtect_VideoSearch_Plugin
         /// <returns>UserControl to display on Home->Info</returns>
         public override UserControl GenerateUserControl()
         {
-            _treeNodeInofUserControl = new HelpPage();
-            return _treeNodeInofUserControl;
+            _treeNodeInfoUserControl = new HelpPage();
+            return _treeNodeInfoUserControl;
         }
 
         public override bool UserControlFillEntirePanel

@@ -12,16 +12,16 @@ namespace XProtect_VideoSearch_Plugin.Client
         private readonly XProtect_VideoSearch_PluginSettingsPanelPlugin _plugin;
         private const string _propertyId_corvoAddress  = "corvoVideoSearchCorvoAddress";
         private const string _propertyId_exportDir = "corvoVideoSearchExportDir";
-        private string exportTemDir = null;
+        private string exportDir = null;
 
         public XProtect_VideoSearch_PluginSettingsPanelControl(XProtect_VideoSearch_PluginSettingsPanelPlugin plugin)
         {
             _plugin = plugin;
             InitializeComponent();
             textBox_corvoAddress.Text = _plugin.GetProperty(_propertyId_corvoAddress);
-            exportTemDir = _plugin.GetProperty(_propertyId_exportDir);
-            if (!string.IsNullOrEmpty(exportTemDir))
-                button_selectDirectory.Content = exportTemDir;
+            exportDir = _plugin.GetProperty(_propertyId_exportDir);
+            if (!string.IsNullOrEmpty(exportDir))
+                button_selectDirectory.Content = exportDir;
 
         }
 
@@ -29,7 +29,7 @@ namespace XProtect_VideoSearch_Plugin.Client
         {
 
             _plugin.SetProperty(_propertyId_corvoAddress, textBox_corvoAddress.Text);
-            _plugin.SetProperty(_propertyId_exportDir, exportTemDir);
+            _plugin.SetProperty(_propertyId_exportDir, exportDir);
             if (!_plugin.TrySaveChanges(out var errorMessage))
             {
                 MessageBox.Show(errorMessage);
@@ -43,8 +43,8 @@ namespace XProtect_VideoSearch_Plugin.Client
             using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
             if(dialog.ShowDialog()== System.Windows.Forms.DialogResult.OK)
             {
-                exportTemDir = dialog.SelectedPath;
-                button_selectDirectory.Content=exportTemDir;
+                exportDir = dialog.SelectedPath;
+                button_selectDirectory.Content=exportDir;
             }
         }
 

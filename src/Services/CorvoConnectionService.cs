@@ -10,7 +10,7 @@ namespace XProtect_VideoSearch_Plugin.Services
     class CorvoConnectionService
     {
         static string maxExportDurationAddress = "/api/xprotect/maxExportDuration";
-        static string createVideSearchAddress = "/api/xprotect/createVideoSearch";
+        static string createVideoSearchAddress = "/api/xprotect/createVideoSearch";
         static string parameter_cameraName = "cameraName";
         static string parameter_startTime = "startTime";
         static string parameter_threshold = "recognitionThreshold";
@@ -51,7 +51,7 @@ namespace XProtect_VideoSearch_Plugin.Services
 
 
                 var client = new RestClient(corvoAddress);
-                var request = new RestRequest(createVideSearchAddress, Method.POST);
+                var request = new RestRequest(createVideoSearchAddress, Method.POST);
                 request.AddParameter(parameter_cameraName, cameraName);
                 request.AddParameter(parameter_startTime, startTimeUTCString);
                 request.AddParameter(parameter_threshold, threshold);

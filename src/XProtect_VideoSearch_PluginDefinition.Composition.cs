@@ -23,7 +23,7 @@ namespace XProtect_VideoSearch_Plugin
         /// Backing list that PluginChildNodes hands to the platform. It is where the node wrapping
         /// the user control is placed.
         /// </summary>
-        readonly List<ItemNode> _allPluginUserControls = new List<ItemNode>();
+        readonly List<ItemNode> _pluginChildNodes = new List<ItemNode>();
         /// <summary>
         /// Built once per definition instance in the constructor. It is wrapped in an ItemNode only
         /// when the platform reads PluginChildNodes.
@@ -65,10 +65,10 @@ namespace XProtect_VideoSearch_Plugin
             get
             {                
                 // Only contain UserControl for the XProtect_VideoSearch_Plugin plugin, added on the first read. 
-                if (_allPluginUserControls.Count == 0)
-                    _allPluginUserControls.Add(new ItemNode(XProtect_VideoSearch_PluginUserControl));
+                if (_pluginChildNodes.Count == 0)
+                    _pluginChildNodes.Add(new ItemNode(XProtect_VideoSearch_PluginUserControl));
                 // The same list instance is returned on every read.
-                return _allPluginUserControls;
+                return _pluginChildNodes;
             }
         }
 

@@ -8,8 +8,8 @@ namespace XProtect_VideoSearch_Plugin.Client
 {
     public class XProtect_VideoSearch_PluginViewItemManager : ViewItemManager
     {
-        private Guid _someid;
-        private string _someName;
+        private Guid _selectedItemId;
+        private string _selectedItemName;
         private List<Item> _configItems;
 
         public XProtect_VideoSearch_PluginViewItemManager()
@@ -24,7 +24,7 @@ namespace XProtect_VideoSearch_Plugin.Client
                 null, XProtect_VideoSearch_PluginDefinition.XProtect_VideoSearch_PluginKind);
             if (selectedGuid != null && _configItems != null)
             {
-                SomeId = new Guid(selectedGuid);
+                SelectedItemId = new Guid(selectedGuid);
             }
         }
 
@@ -38,23 +38,23 @@ namespace XProtect_VideoSearch_Plugin.Client
             get { return _configItems; }
         }
 
-        public Guid SomeId
+        public Guid SelectedItemId
         {
             get
             {
-                return _someid;
+                return _selectedItemId;
             }
             set
             {
-                _someid = value;
-                SetProperty("SelectedGUID", _someid.ToString());
+                _selectedItemId = value;
+                SetProperty("SelectedGUID", _selectedItemId.ToString());
                 if (_configItems != null)
                 {
                     foreach (var item in _configItems)
                     {
-                        if (item.FQID.ObjectId == _someid)
+                        if (item.FQID.ObjectId == _selectedItemId)
                         {
-                            SomeName = item.Name;
+                            SelectedItemName = item.Name;
                         }
                     }
                 }
@@ -62,16 +62,16 @@ namespace XProtect_VideoSearch_Plugin.Client
             }
         }
 
-        public string SomeName
+        public string SelectedItemName
         {
             get
             {
-                return _someName;
+                return _selectedItemName;
             }
 
             set
             {
-                _someName = value;
+                _selectedItemName = value;
             }
         }
     }

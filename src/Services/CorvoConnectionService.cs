@@ -63,7 +63,6 @@ namespace XProtect_VideoSearch_Plugin.Services
                 }
 
                 IRestResponse response = client.Execute(request);
-                var content = response.Content;
 
                 return response.StatusCode.Equals(System.Net.HttpStatusCode.OK);
             }
